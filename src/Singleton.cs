@@ -38,9 +38,9 @@ public class Singleton<T> : MonoBehaviour where T : MonoBehaviour
     /// <summary>The Awake function is the first function to run when a scene is loaded by Unity. We have to check if its the first instance or a duplicate, and we act accordingly. If it is a duplicate, we destroy it. If it's the first time and we want to always run it, we set the parent to be null and keep it across scene loads.</summary>
     public virtual void Awake()
     {
-        // The first instance to wake wins; later ones, such as copies in newly loaded scenes, are
-        // destroyed.
-        if (instance == null)
+        // The first instance to wake wins, also when a read of Instance cached it before this Awake;
+        // later ones, such as copies in newly loaded scenes, are destroyed.
+        if (instance == null || instance == this)
         {
             instance = this as T;
             if (dontDestroy)

@@ -1,7 +1,9 @@
 // The game's tests: each builds its scene with the example's scene building and drives it with the input
 // lines a user types, then reads the objects. The engine stand-in's state is static, so they run one at a time.
+using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.Audio;
 using UnityEngine.SceneManagement;
@@ -49,6 +51,16 @@ public class GameTests
         Assert.True(Level.GetComponent<AudioSource>().isPlaying);
         Assert.Equal(new[] { "Movement" }, Level.controls.Where(c => c.activeInHierarchy).Select(c => c.name));
         Assert.Equal(35, Liquid, 3);
+        MethodInfo menu = typeof(Game).GetMethod("BuildMenu", BindingFlags.Instance | BindingFlags.NonPublic);
+        Host.Start(new Action[] { () => { new GameObject("Reader", typeof(ReadsLevelInAwake)); menu.Invoke(game, null); } }, 0);
+        Host.Frame();
+        Assert.Equal(LevelState.MainMenu, Level.levelState);
+    }
+
+    /// <summary>A script that reads the level controller in its Awake, before the controller's own Awake.</summary>
+    private class ReadsLevelInAwake : MonoBehaviour
+    {
+        private void Awake() => _ = LevelController.Instance;
     }
 
     [Fact]
