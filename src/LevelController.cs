@@ -102,7 +102,7 @@ public class LevelController : Singleton<LevelController>
         // "Controls" would overflow this array.
         controls        = new GameObject[5];
         // Child order under "Controls" must match the types order in UpdateControlVisuals.
-        for (int i = 0; i < this.transform.Find("Controls").transform.childCount; i++)
+        for (int i = 0; i < this.transform.Find("Controls").childCount; i++)
         {
             controls[i] = this.transform.Find("Controls").GetChild(i).gameObject;
         }

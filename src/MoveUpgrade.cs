@@ -19,7 +19,7 @@ public class MoveUpgrade : UpgradeBase
             this.player.busy = true;
             this.active = true;
             // Step sound pitch varies by ±20% between steps.
-            player.GetComponents<AudioSource>()[0].pitch = Random.Range((float)0.8, (float)1.2);
+            player.GetComponents<AudioSource>()[0].pitch = Random.Range(0.8f, 1.2f);
             player.GetComponents<AudioSource>()[0].Play();
         } else
         {

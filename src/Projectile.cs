@@ -63,7 +63,7 @@ public class Projectile : MonoBehaviour
     /// <summary>Helper function that attempts to find all the BlockToggles and calls its state change.</summary>
     public void toggleBlocks()
     {
-        ToggleBlock[] toggles = FindObjectsOfType(typeof(ToggleBlock)) as ToggleBlock[];
+        ToggleBlock[] toggles = FindObjectsOfType<ToggleBlock>();
 
         foreach(var toggle in toggles)
         {
