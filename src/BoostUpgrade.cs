@@ -17,7 +17,7 @@ public class BoostUpgrade : UpgradeBase
     {
         // Copy of the start cell; the loop below moves gridCoordinates in place, so this is the
         // only way to tell whether the boost went anywhere.
-        Vector2 tmpCoords = new Vector2(this.player.gridCoordinates.x, this.player.gridCoordinates.y);
+        Vector2 startCoordinates = this.player.gridCoordinates;
         // Steps one cell at a time until the next cell blocks, so a boost slides the whole free
         // run, not a single cell. It ends only if something blocking lies ahead.
         while(!WillCollideInDirection(this.player.facing))
@@ -26,7 +26,7 @@ public class BoostUpgrade : UpgradeBase
         }
         // Only a real move marks the upgrade active and the player busy; a zero-length boost plays
         // the blocked sound instead.
-        if(tmpCoords != this.player.gridCoordinates)
+        if(startCoordinates != this.player.gridCoordinates)
         {
             this.active = true;
             this.player.busy = true;

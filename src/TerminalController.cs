@@ -41,7 +41,6 @@ public class TerminalController : MonoBehaviour
     private bool CheckWhetherUpgradesIsEnabled()
     {
         // Empty list returns true, so a terminal with no upgrades accepts the player at once.
-        bool[] checks = new bool[this.upgradeEnumType.Length];
         for (int i = 0; i < upgradeEnumType.Length; i++)
         {
             var upgrade = player.upgradeBases[this.upgradeEnumType[i]];
