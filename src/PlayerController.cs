@@ -81,14 +81,14 @@ public class PlayerController : MonoBehaviour
         }
     }
 
-    /// <summary>Helper function generalized to be used anywhere in the code. It returns whether two floats are within a given eiplision.</summary>
+    /// <summary>Helper function generalized to be used anywhere in the code. It returns whether two floats are within a given epsilon.</summary>
     /// <param name="a">Float A</param>
     /// <param name="b">Float B</param>
-    /// <param name="elipson">Defaults to 0.1f.</param>
+    /// <param name="epsilon">Defaults to 0.1f.</param>
     /// <returns>Whether two floats are almost equal within a given epsilon</returns>
-    private bool AlmostEqual(float a, float b, float elipson = 0.1f)
+    private bool AlmostEqual(float a, float b, float epsilon = 0.1f)
     {
-        return Mathf.Abs(a - b) <= elipson;
+        return Mathf.Abs(a - b) <= epsilon;
     }
 
     /// <summary>Helper function that deals with the animations of the worm. Most often it will be idle because busy=True always disables the idle animation controller</summary>

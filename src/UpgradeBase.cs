@@ -41,14 +41,14 @@ public abstract class UpgradeBase
         this.player = player;
     }
 
-    /// <summary>Because we're using floats in our algorithm, positions are not exact. This function treats TransformPositions X or Y floats with an eiplison value.</summary>
+    /// <summary>Because we're using floats in our algorithm, positions are not exact. This function treats TransformPositions X or Y floats with an epsilon value.</summary>
     /// <param name="a">Float A</param>
     /// <param name="b">Float B</param>
-    /// <param name="elipson">How close is close enough for the two floats</param>
+    /// <param name="epsilon">How close is close enough for the two floats</param>
     /// <returns>True if two floats are within a given decimal value of each other, false otherwise.</returns>
-    private bool AlmostEqual(float a, float b, float elipson = 0.1f)
+    private bool AlmostEqual(float a, float b, float epsilon = 0.1f)
     {
-        return Mathf.Abs(a - b) <= elipson;
+        return Mathf.Abs(a - b) <= epsilon;
     }
 
 
