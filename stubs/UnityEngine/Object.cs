@@ -48,7 +48,7 @@ namespace UnityEngine
         private static GameObject Copy(GameObject original, Transform parent)
         {
             var copy = new GameObject(original.name) { tag = original.tag, layer = original.layer };
-            copy.SetActive(original.activeSelf);
+            copy.SetActive(original.active);
             copy.transform.position = original.transform.position;
             copy.transform.eulerAngles = original.transform.eulerAngles;
             copy.transform.parent = parent;
@@ -74,16 +74,7 @@ namespace UnityEngine
         public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
 
         /// <summary>The components of type T on active objects, enabled or not.</summary>
-        public static T[] FindObjectsOfType<T>() where T : Object => (T[])FindObjectsOfType(typeof(T));
-
-        /// <summary>The components of a type on active objects, in an array of that type.</summary>
-        public static Object[] FindObjectsOfType(Type type)
-        {
-            Component[] found = Host.components.Where(c => type.IsInstanceOfType(c) && c.gameObject.activeInHierarchy).ToArray();
-            var array = Array.CreateInstance(type, found.Length);
-            found.CopyTo(array, 0);
-            return (Object[])array;
-        }
+        public static T[] FindObjectsOfType<T>() where T : Object => Host.components.Where(c => c is T && c.gameObject.activeInHierarchy).Cast<T>().ToArray();
 
         /// <summary>Keeps a root object, with its children, across scene loads.</summary>
         public static void DontDestroyOnLoad(GameObject target)
@@ -133,7 +124,7 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         /// <summary>Set by DontDestroyOnLoad.</summary>
         internal bool kept;
-        private bool active = true;
+        internal bool active = true;
 
         /// <summary>The object's tag.</summary>
         public string tag = "Untagged";
@@ -154,9 +145,6 @@ namespace UnityEngine
 
         /// <summary>The object's position, rotation and place in the hierarchy.</summary>
         public Transform transform { get; }
-
-        /// <summary>Whether the object itself is active.</summary>
-        public bool activeSelf => this.active;
 
         /// <summary>Whether the object and all its parents are active.</summary>
         public bool activeInHierarchy => this.active && (this.transform.parent is null || this.transform.parent.gameObject.activeInHierarchy);
